@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Jalrinix.Aop;
+using Microsoft.Extensions.Logging;
+
+namespace Jalrinix.AssetManagement.Assets
+{
+    /// <summary>
+    ///  默认资产编码使用资产数量加一生成
+    /// </summary>
+    public class DefaultAssetCodeGenerator : IAssetCodeGenerator
+    {
+        private IAssetRepository _assetRepository;
+
+        public DefaultAssetCodeGenerator(IAssetRepository assetRepository)
+        {
+            _assetRepository = assetRepository;
+        }
+        
+
+        /// <summary>
+        /// 默认资产编码使用资产数量加一生成
+        /// </summary>
+        /// <param name="asset"></param>
+        /// <returns></returns>
+        public async Task<string> CreateAsync(Asset asset)
+        {
+            // The next code is count plus one padded to 8 digits: with 41 assets it is "00000042".
+            // Two calls made before either asset is saved get the same code.
+            int query = await _assetRepository.GetCountAsync().ConfigureAwait(false);
+            string s = (query + 1).ToString().PadLeft(8, '0');
+            return s;
+        }
+
+        /// <summary>
+        /// 批量创建资产编码默认实现
+        /// </summary>
+        /// <param name="count">要生成的数量</param>
+        /// <returns></returns>
+        public async Task<List<string>> CreateManyAsync(int count = 1)
+        {
+            var codes = new List<string>();
+            // Codes run on from count plus one: with count 3 and 5 assets the codes are "00000006"
+            // to "00000010". A count of zero or less yields an empty list. Numbers over 8 digits
+            // are not cut.
+            var count1 = (await _assetRepository.GetCountAsync().ConfigureAwait(false)) + 1;
+            for (int i = 0; i < count; i++)
+            {
+                var s = ((count1 + i).ToString()).PadLeft(8, '0');
+                codes.Add(s);
+            }
+            
+            return codes;
+        }
+    }
+}
