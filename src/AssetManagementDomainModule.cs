@@ -2,6 +2,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp;
 using Volo.Abp.Auditing;
+using Volo.Abp.AutoMapper;
 using Volo.Abp.Domain;
 using Volo.Abp.Domain.Entities.Events.Distributed;
 using Volo.Abp.Modularity;
@@ -25,6 +26,7 @@ namespace Jalrinix.AssetManagement
     [DependsOn(
         typeof(AbpSpecificationsModule),
         typeof(AbpDddDomainModule),
+        typeof(AbpAutoMapperModule),
         typeof(AssetManagementDomainSharedModule),
         typeof(AttachmentManagementDomainModule),
         typeof(AbpTreesDomainModule),
@@ -43,6 +45,11 @@ namespace Jalrinix.AssetManagement
             Configure<ExtendPropertyDataSeederOptions>(configuration.GetSection("ExtendProperties"));
 
             Configure<AssetAdscriptionOptions>(configuration.GetSection("AssetAdscriptions"));
+
+            Configure<AbpAutoMapperOptions>(options =>
+            {
+                options.AddProfile<AssetManagementDomainAutoMapperProfile>(validate: true);
+            });
 
             // Asset changes are published as distributed events, mapped to AssetEto so consumers
             // never receive the entity itself.

@@ -49,7 +49,7 @@ public class AssetAdscriptionDataSeeder : IAssetAdscriptionDataSeeder, ITransien
                 {
                     // The name is used for both the first and second values, and each row is saved
                     // at once so later lookups in the loop find it.
-                    entity = new AssetAdscription(GuidGenerator.Create(),item, item, tenantId);
+                    entity = new AssetAdscription(GuidGenerator.Create(),item, item, tenantId: tenantId);
                     await _assetAdscriptionRepository.InsertAsync(entity, autoSave: true);
                 }
             }

@@ -60,5 +60,19 @@ namespace Jalrinix.AssetManagement.AssetExtraPropertyConfigs
         }
 
         public virtual bool IsDeleted { get; set; }
+
+        /// <summary>
+        /// 「资产类型」实体标识
+        /// </summary>
+        public virtual Guid? AdscriptionId { get; private set; }
+
+        /// <summary>
+        /// Returns this so the call can be chained after construction, as ToEntity does.
+        /// </summary>
+        public virtual AssetExtraPropertyConfig SetAdscriptionId(Guid? adscriptionId = null)
+        {
+            AdscriptionId = adscriptionId;
+            return this;
+        }
     }
 }

@@ -18,13 +18,18 @@ namespace Jalrinix.AssetManagement.AssetExtraPropertyConfigs
 
         public virtual bool IsDeleted { get; set; }
         public virtual Guid? TenantId { get; set; }
+
+        /// <summary>
+        /// 「资产类型」实体标识
+        /// </summary>
+        public virtual Guid? AdscriptionId { get; set; }
         /// <summary>
         /// Restoring always sets IsDeleted to false and leaves CreationTime at its default, since
         /// the constructor does not take it.
         /// </summary>
         public virtual AssetExtraPropertyConfig ToEntity()
         {
-            return new AssetExtraPropertyConfig(Id, this.ColumnValue, this.ColumnName, this.IsEnabled, this.TenantId) { IsDeleted = false };
+            return new AssetExtraPropertyConfig(Id, this.ColumnValue, this.ColumnName, this.IsEnabled, this.TenantId) { IsDeleted = false }.SetAdscriptionId(AdscriptionId);
         }
 
         public static AssetExtraPropertyConfigData FromEntity(AssetExtraPropertyConfig entity)
@@ -37,7 +42,8 @@ namespace Jalrinix.AssetManagement.AssetExtraPropertyConfigs
                 CreationTime = entity.CreationTime,
                 IsDeleted = entity.IsDeleted,
                 TenantId = entity.TenantId,
-                IsEnabled = entity.IsEnabled
+                IsEnabled = entity.IsEnabled,
+                AdscriptionId = entity.AdscriptionId
             };
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using Jalrinix.AssetManagement.AssetAdscriptions;
 using Jalrinix.AssetManagement.AssetExtraPropertyConfigs;
-using Jalrinix.AssetManagement.Assets.Enums;
 using Volo.Abp.Auditing;
 using Volo.Abp.Domain.Entities;
 using Volo.Abp.MultiTenancy;

@@ -8,7 +8,6 @@ using Volo.Abp.Domain.Entities.Auditing;
 using Volo.Abp.Localization;
 using Volo.Abp.MultiTenancy;
 using Jalrinix.AssetManagement.AssetLinks;
-using Jalrinix.AssetManagement.Positions;
 using Jalrinix.AssetManagement.Tags;
 using Jalrinix.AttachmentManagement.Attachments;
 using Jalrinix.ExtendPropertyManagement.ExtendProperties;

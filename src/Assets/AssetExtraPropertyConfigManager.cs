@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Dynamic.Core;
 using System.Threading.Tasks;
+using Jalrinix.AssetManagement.AssetExtraPropertyConfigs;
+using Jalrinix.AssetManagement.AssetExtraPropertyConfigs.DataSeed;
 using Jalrinix.ExtendPropertyManagement.ExtendProperties;
 using Microsoft.Extensions.Caching.Distributed;
 using Volo.Abp.Caching;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Jalrinix.AssetManagement.AssetExtraPropertyConfigs;
-using Jalrinix.Utilities;
 using JetBrains.Annotations;
 using Volo.Abp;
 

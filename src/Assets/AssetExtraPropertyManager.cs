@@ -14,10 +14,10 @@ namespace Jalrinix.AssetManagement.Assets
     public class AssetExtraPropertyManager : DomainService, IAssetExtraPropertyManager, ITransientDependency
     {
         private readonly IAssetExtraPropertyRepository _assetExtraPropertyRepository;
-        private readonly IAssetExtraPropertyConfigManager _assetExtraPropertyConfigManager;
+        private readonly AssetExtraPropertyConfigs.IAssetExtraPropertyConfigManager _assetExtraPropertyConfigManager;
         private readonly ILocalEventBus _localEventBus;
         public AssetExtraPropertyManager(IAssetExtraPropertyRepository assetExtraPropertyRepository, 
-            IAssetExtraPropertyConfigManager assetExtraPropertyConfigManager, ILocalEventBus localEventBus)
+            AssetExtraPropertyConfigs.IAssetExtraPropertyConfigManager assetExtraPropertyConfigManager, ILocalEventBus localEventBus)
         {
             _assetExtraPropertyRepository = assetExtraPropertyRepository;
             _assetExtraPropertyConfigManager = assetExtraPropertyConfigManager;

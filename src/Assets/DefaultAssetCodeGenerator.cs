@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Jalrinix.Aop;
 using Microsoft.Extensions.Logging;
 
 namespace Jalrinix.AssetManagement.Assets

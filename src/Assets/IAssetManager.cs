@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Jalrinix.AttachmentManagement.Attachments;
-using Jalrinix.AttachmentManagement.Attachments.Enums;
-using Jalrinix.Utility.Bases.Responses;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.Domain.Services;
 

@@ -1,0 +1,8 @@
+using Volo.Abp.Modularity;
+
+namespace Jalrinix.AssetManagement
+{
+    public class AssetManagementDomainSharedModule : AbpModule
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Volo.Abp.Domain.Services;
+
+namespace Jalrinix.AssetManagement.AssetModels
+{
+    public interface IAssetModelManager : IDomainService
+    {
+    }
+}
