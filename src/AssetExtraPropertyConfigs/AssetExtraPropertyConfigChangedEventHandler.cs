@@ -16,9 +16,9 @@ namespace Jalrinix.AssetManagement.AssetExtraPropertyConfigs
         ILocalEventHandler<EntityChangedEventData<AssetExtraPropertyConfig>>,
         ITransientDependency
     {
-        protected IDistributedCache<List<AssetExtraPropertyConfig>> Configurations { get; }
+        protected IDistributedCache<List<AssetExtraPropertyConfigData>> Configurations { get; }
 
-        public AssetExtraPropertyConfigChangedEventHandler(IDistributedCache<List<AssetExtraPropertyConfig>> configurations)
+        public AssetExtraPropertyConfigChangedEventHandler(IDistributedCache<List<AssetExtraPropertyConfigData>> configurations)
         {
             Configurations = configurations;
         }

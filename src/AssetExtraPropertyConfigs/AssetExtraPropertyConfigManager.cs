@@ -71,8 +71,8 @@ public class AssetExtraPropertyConfigManager : DomainService, IAssetExtraPropert
     /// <returns></returns>
     public async Task<List<AssetExtraPropertyConfig>> GetConfigurationsAsync()
     {
-        // Entries expire one minute after being added, so a write elsewhere can stay invisible for
-        // up to a minute unless ClearCacheAsync is called.
+        // Entries expire one minute after being added; a config change clears them at once through
+        // the change handler.
         var data = await Configurations.GetOrAddAsync(
             AssetExtraPropertyConfig.FullListCacheKey,
             async () => (await _assetExtraPropertyConfigRepository.GetListAllAsync()).Select(x => AssetExtraPropertyConfigData.FromEntity(x)).ToList(),

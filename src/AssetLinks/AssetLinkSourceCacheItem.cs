@@ -17,12 +17,11 @@ namespace Jalrinix.AssetManagement.AssetLinks
         public virtual string Url { get; set; }
         public virtual bool IsEnabled { get; set; }
         /// <summary>
-        /// Icon and IsEnabled are not passed on, so the rebuilt entity has no icon and is always
-        /// enabled.
+        /// Icon and IsEnabled are passed on, so the rebuilt entity keeps the icon and enabled state.
         /// </summary>
         public virtual AssetLinkSource ToEntity()
         {
-            return new AssetLinkSource(Id, Name, ClientName, Url, Description,TenantId);
+            return new AssetLinkSource(Id, Name, ClientName, Url, Description,TenantId) { Icon = Icon }.SetIsEnabled(IsEnabled);
         }
     }
 }

@@ -12,6 +12,7 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
 using Microsoft.Extensions.Options;
 using Volo.Abp.Auditing;
 using Volo.Abp.Data;
@@ -31,6 +32,7 @@ namespace Volo.Abp.EntityFrameworkCore
 
         protected AbpDbContext(DbContextOptions<TDbContext> options) : base(options)
         {
+            ChangeTracker.CascadeDeleteTiming = CascadeTiming.OnSaveChanges;
         }
 
         protected bool IsSoftDeleteFilterEnabled => this.GetService<IDataFilter<ISoftDelete>>().IsEnabled;
@@ -44,6 +46,12 @@ namespace Volo.Abp.EntityFrameworkCore
             base.OnModelCreating(modelBuilder);
             foreach (var entityType in modelBuilder.Model.GetEntityTypes().Where(t => t.BaseType == null).ToList())
             {
+                // Guid ids are set by the code, so a new entity reached through a navigation is inserted.
+                if (entityType.FindProperty("Id") is { ClrType: var idType } id && idType == typeof(Guid))
+                {
+                    id.ValueGenerated = ValueGenerated.Never;
+                }
+
                 ConfigureGlobalFiltersMethod.MakeGenericMethod(entityType.ClrType).Invoke(this, new object[] { modelBuilder });
             }
         }
@@ -68,9 +76,6 @@ namespace Volo.Abp.EntityFrameworkCore
                 modelBuilder.Entity<TEntity>().HasQueryFilter(filter);
             }
         }
-
-        public override int SaveChanges(bool acceptAllChangesOnSuccess)
-            => SaveChangesAsync(acceptAllChangesOnSuccess).GetAwaiter().GetResult();
 
         public override async Task<int> SaveChangesAsync(bool acceptAllChangesOnSuccess, CancellationToken cancellationToken = default)
         {

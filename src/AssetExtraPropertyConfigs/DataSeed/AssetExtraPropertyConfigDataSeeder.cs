@@ -7,6 +7,7 @@ using Volo.Abp;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.Domain.Repositories;
 using Volo.Abp.Guids;
+using Volo.Abp.MultiTenancy;
 using Volo.Abp.Uow;
 
 namespace Jalrinix.AssetManagement.AssetExtraPropertyConfigs.DataSeed;
@@ -20,6 +21,7 @@ public class AssetExtraPropertyConfigDataSeeder : IAssetExtraPropertyConfigDataS
     private readonly IAssetExtraPropertyConfigRepository _assetExtraPropertyConfigRepository;
 
     public IGuidGenerator GuidGenerator { get; set; }
+    public ICurrentTenant CurrentTenant { get; set; }
 
     public AssetExtraPropertyConfigDataSeeder(IAssetExtraPropertyConfigRepository assetExtraPropertyConfigRepository)
     {
@@ -32,6 +34,7 @@ public class AssetExtraPropertyConfigDataSeeder : IAssetExtraPropertyConfigDataS
         var result = new List<AssetExtraPropertyConfig>();
 
         // Checks rows of the given tenant only; a null tenant id checks the host rows.
+        using var tenantScope = CurrentTenant.Change(tenantId);
         var has = await _assetExtraPropertyConfigRepository.AnyAsync(x => x.TenantId == tenantId);
 
         if (!has)
