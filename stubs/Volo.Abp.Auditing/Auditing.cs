@@ -46,7 +46,6 @@ namespace Volo.Abp.Auditing
         public EntityChangeType ChangeType { get; set; }
         public string EntityId { get; set; }
         public string EntityTypeFullName { get; set; }
-        public Guid? EntityTenantId { get; set; }
     }
 
     /// <summary>Keeps the recorded entity changes for the application's life.</summary>

@@ -12,8 +12,6 @@ namespace Volo.Abp.Data
     {
         bool IsEnabled { get; }
 
-        IDisposable Enable();
-
         IDisposable Disable();
     }
 
@@ -23,14 +21,10 @@ namespace Volo.Abp.Data
 
         public bool IsEnabled => _isEnabled.Value ?? true;
 
-        public IDisposable Enable() => Set(true);
-
-        public IDisposable Disable() => Set(false);
-
-        private IDisposable Set(bool isEnabled)
+        public IDisposable Disable()
         {
             var parent = _isEnabled.Value;
-            _isEnabled.Value = isEnabled;
+            _isEnabled.Value = false;
             return new DisposeAction(() => _isEnabled.Value = parent);
         }
     }

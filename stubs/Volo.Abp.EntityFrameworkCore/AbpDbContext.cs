@@ -170,8 +170,7 @@ namespace Volo.Abp.EntityFrameworkCore
                         ChangeTime = DateTime.Now,
                         ChangeType = changeType,
                         EntityId = GetKeysAsString(entity),
-                        EntityTypeFullName = entityType.FullName,
-                        EntityTenantId = (entity as IMultiTenant)?.TenantId
+                        EntityTypeFullName = entityType.FullName
                     });
                 }
             }

@@ -1,7 +1,6 @@
 // Stand-in for Volo.Abp.Settings and Volo.Abp.SettingManagement.Domain (not served by NuGet):
 // setting definitions and a definition manager that collects every registered provider.
 using System.Collections.Generic;
-using System.Linq;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.Modularity;
 
@@ -41,8 +40,6 @@ namespace Volo.Abp.Settings
     public interface ISettingDefinitionManager
     {
         SettingDefinition GetOrNull(string name);
-
-        IReadOnlyList<SettingDefinition> GetAll();
     }
 
     public class SettingDefinitionManager : ISettingDefinitionManager, ISettingDefinitionContext, ISingletonDependency
@@ -66,8 +63,6 @@ namespace Volo.Abp.Settings
         }
 
         public SettingDefinition GetOrNull(string name) => _definitions.GetValueOrDefault(name);
-
-        public IReadOnlyList<SettingDefinition> GetAll() => _definitions.Values.ToList();
     }
 }
 
