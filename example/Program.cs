@@ -65,6 +65,8 @@ namespace Jalrinix.AssetManagement.Example
             }
 
             var names = extendProperties.Take(2).Select(x => x.FieldName).ToList();
+            var enabledConfigs = await services.GetRequiredService<AssetExtraPropertyConfigs.IAssetExtraPropertyConfigManager>().GetEnabledExtendPropertyConfigurationsAsync();
+            string Extra(AssetExtraProperty extraProperty) => string.Join(", ", extraProperty.ToDic(enabledConfigs).Select(x => $"{x.FieldName}={x.Value}"));
             var assetRepository = services.GetRequiredService<IAssetRepository>();
             var codeGenerator = services.GetRequiredService<IAssetCodeGenerator>();
             var extraPropertyManager = services.GetRequiredService<IAssetExtraPropertyManager>();
@@ -74,27 +76,25 @@ namespace Jalrinix.AssetManagement.Example
                 var asset = new Asset(Guid.NewGuid()) { Name = name, PlaceOfStorage = "一号库房" };
                 asset.SetCode(await codeGenerator.CreateAsync(asset));
                 assets.Add(await assetRepository.InsertAsync(asset));
-                await extraPropertyManager.CreateAsync(asset.Id, new List<ExtendPropertyDescriptor>
+                var extraProperty = await extraPropertyManager.CreateAsync(asset.Id, new List<ExtendPropertyDescriptor>
                 {
                     new() { FieldName = names[0], Value = power },
                     new() { FieldName = names[1], Value = batch }
                 });
-                Console.WriteLine($"Created asset {asset.Code} {asset.Name}");
+                Console.WriteLine($"Created asset {asset.Code} {asset.Name}: {Extra(extraProperty)}");
             }
 
             var tag = await services.GetRequiredService<ITagManager>().GetOrCreateAsync("重点设备", 1);
             assets[0].AddTag(tag.Id);
             await assetRepository.UpdateAsync(assets[0]);
 
-            var enabledConfigs = await services.GetRequiredService<AssetExtraPropertyConfigs.IAssetExtraPropertyConfigManager>().GetEnabledExtendPropertyConfigurationsAsync();
             void PrintList(string title, List<AssetWithDetail> list)
             {
                 Console.WriteLine(title);
                 foreach (var item in list)
                 {
-                    var extra = string.Join(", ", item.ExtraProperty.ToDic(enabledConfigs).Select(x => $"{x.FieldName}={x.Value}"));
                     var tags = string.Join(",", item.Asset.Tags.Select(x => x.Tag.Name));
-                    Console.WriteLine($"  {item.Asset.Code} {item.Asset.Name} [{tags}] {extra}");
+                    Console.WriteLine($"  {item.Asset.Code} {item.Asset.Name} [{tags}] {Extra(item.ExtraProperty)}");
                 }
             }
 
