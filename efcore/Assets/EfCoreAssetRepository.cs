@@ -97,7 +97,7 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.Assets
         }
 
         public async Task<AssetWithDetail> FindByCodeWithDetailsAsync(string code)
-            => await WithExtraPropertyAsync(await (await WithDetailsAsync()).FirstOrDefaultAsync(x => x.Code == code));
+            => (await WithExtraPropertiesAsync(await (await WithDetailsAsync()).Where(x => x.Code == code).Take(1).ToListAsync())).FirstOrDefault();
 
         /// <summary>
         /// The one set of filters behind the list, the ids and the count, built from the asset specifications.
@@ -141,8 +141,5 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.Assets
                 .ToDictionaryAsync(x => x.AssetId);
             return assets.Select(x => new AssetWithDetail(x, extraProperties.GetValueOrDefault(x.Id))).ToList();
         }
-
-        protected virtual async Task<AssetWithDetail> WithExtraPropertyAsync(Asset asset)
-            => asset == null ? null : (await WithExtraPropertiesAsync(new List<Asset> { asset })).Single();
     }
 }

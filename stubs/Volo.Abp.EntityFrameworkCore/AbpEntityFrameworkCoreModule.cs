@@ -48,9 +48,8 @@ namespace Volo.Abp.EntityFrameworkCore
                 var connection = dbContext.Database.GetDbConnection();
                 connection.Open();
                 using var command = connection.CreateCommand();
-                var tables = dbContext.Model.GetEntityTypes().Select(e => e.GetTableName()).Distinct().ToList();
                 command.CommandText = "SELECT count(*) FROM sqlite_master WHERE type = 'table' AND name = $name";
-                command.Parameters.Add(new SqliteParameter("$name", tables[0]));
+                command.Parameters.Add(new SqliteParameter("$name", dbContext.Model.GetEntityTypes().First().GetTableName()));
                 if ((long)command.ExecuteScalar()! == 0)
                 {
                     creator.CreateTables();
@@ -109,13 +108,13 @@ namespace Volo.Abp.EntityFrameworkCore
                 var keyType = entityType.GetInterfaces()
                     .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEntity<>))
                     ?.GenericTypeArguments[0];
-                var repository = typeof(EfCoreRepository<,>).MakeGenericType(typeof(TDbContext), entityType);
-                services.AddTransient(typeof(IRepository<>).MakeGenericType(entityType),
-                    keyType == null ? repository : typeof(EfCoreRepository<,,>).MakeGenericType(typeof(TDbContext), entityType, keyType));
+                var repository = keyType == null
+                    ? typeof(EfCoreRepository<,>).MakeGenericType(typeof(TDbContext), entityType)
+                    : typeof(EfCoreRepository<,,>).MakeGenericType(typeof(TDbContext), entityType, keyType);
+                services.AddTransient(typeof(IRepository<>).MakeGenericType(entityType), repository);
                 if (keyType != null)
                 {
-                    services.AddTransient(typeof(IRepository<,>).MakeGenericType(entityType, keyType),
-                        typeof(EfCoreRepository<,,>).MakeGenericType(typeof(TDbContext), entityType, keyType));
+                    services.AddTransient(typeof(IRepository<,>).MakeGenericType(entityType, keyType), repository);
                 }
             }
 
