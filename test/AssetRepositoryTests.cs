@@ -12,20 +12,29 @@ using Volo.Abp;
 using Volo.Abp.Auditing;
 using Volo.Abp.Data;
 using Volo.Abp.DependencyInjection;
+using Volo.Abp.Domain.Entities.Events.Distributed;
 using Volo.Abp.EventBus.Distributed;
 using Volo.Abp.MultiTenancy;
 using Xunit;
 
 namespace Jalrinix.AssetManagement
 {
-    /// <summary>Collects the AssetEto events of one application.</summary>
-    public class AssetEtoCollector : IDistributedEventHandler<AssetEto>, ISingletonDependency
+    /// <summary>Collects the asset change events of one application, each with its change type.</summary>
+    public class AssetEtoCollector : IDistributedEventHandler<EntityCreatedEto<AssetEto>>,
+        IDistributedEventHandler<EntityUpdatedEto<AssetEto>>, IDistributedEventHandler<EntityDeletedEto<AssetEto>>,
+        ISingletonDependency
     {
-        public List<AssetEto> Events { get; } = new();
+        public List<(EntityChangeType ChangeType, AssetEto Eto)> Events { get; } = new();
 
-        public Task HandleEventAsync(AssetEto eventData)
+        public Task HandleEventAsync(EntityCreatedEto<AssetEto> eventData) => Add(EntityChangeType.Created, eventData.Entity);
+
+        public Task HandleEventAsync(EntityUpdatedEto<AssetEto> eventData) => Add(EntityChangeType.Updated, eventData.Entity);
+
+        public Task HandleEventAsync(EntityDeletedEto<AssetEto> eventData) => Add(EntityChangeType.Deleted, eventData.Entity);
+
+        private Task Add(EntityChangeType changeType, AssetEto eto)
         {
-            Events.Add(eventData);
+            Events.Add((changeType, eto));
             return Task.CompletedTask;
         }
     }
@@ -38,8 +47,8 @@ namespace Jalrinix.AssetManagement
         private IAssetRepository Assets => GetRequiredService<IAssetRepository>();
 
         internal static Asset NewAsset(string code, string name, string place = null, AssetStatus status = AssetStatus.InUse,
-            Guid? tenantId = null, Guid? categoryId = null)
-            => new(Guid.NewGuid(), tenantId, code, null, null, name, null, status, null, null, null, null, null, null,
+            Guid? tenantId = null, Guid? categoryId = null, Guid? id = null)
+            => new(id ?? Guid.NewGuid(), tenantId, code, null, null, name, null, status, null, null, null, null, null, null,
                 null, null, null, null, null, place, null, null, false, false, categoryId);
 
         internal static AssetExtraProperty NewExtraProperty(Guid assetId, params (string Name, string Value)[] values)
@@ -246,23 +255,28 @@ namespace Jalrinix.AssetManagement
         }
 
         [Fact]
-        public async Task Inserting_updating_and_deleting_an_asset_deliver_its_eto()
+        public async Task Inserting_updating_and_deleting_assets_deliver_their_etos_by_change_type()
         {
             var asset = NewAsset("E1", "Pump", "Store A", AssetStatus.Scraped);
             asset.IsCrucial = true;
             await Assets.InsertAsync(asset);
+            var other = await Assets.InsertAsync(NewAsset("E2", "Valve"));
             asset.Name = "Pump 2";
             await Assets.UpdateAsync(asset);
             await Assets.DeleteAsync(asset);
+            await Assert.ThrowsAnyAsync<Exception>(() => WithScopeAsync(provider =>
+                provider.GetRequiredService<IAssetRepository>().InsertAsync(NewAsset("E3", "Motor", id: other.Id))));
 
             var events = GetRequiredService<AssetEtoCollector>().Events;
-            Assert.Equal(new[] { "Pump", "Pump 2", "Pump 2" }, events.Select(x => x.Name));
-            Assert.All(events, eto =>
-            {
-                Assert.Equal((asset.Id, "E1", "Store A", AssetStatus.Scraped, true),
-                    (eto.Id, eto.Code, eto.PlaceOfStorage, eto.Status, eto.IsCrucial));
-                Assert.Equal((typeof(Asset).FullName, asset.Id.ToString()), (eto.EntityType, eto.KeysAsString));
-            });
+            Assert.Equal(new[]
+                {
+                    (EntityChangeType.Created, "E1", "Pump"), (EntityChangeType.Created, "E2", "Valve"),
+                    (EntityChangeType.Updated, "E1", "Pump 2"), (EntityChangeType.Deleted, "E1", "Pump 2")
+                },
+                events.Select(x => (x.ChangeType, x.Eto.Code, x.Eto.Name)));
+            var deleted = events[3].Eto;
+            Assert.Equal((asset.Id, "Store A", AssetStatus.Scraped, true), (deleted.Id, deleted.PlaceOfStorage, deleted.Status, deleted.IsCrucial));
+            Assert.Equal((typeof(Asset).FullName, asset.Id.ToString()), (deleted.EntityType, deleted.KeysAsString));
         }
 
         [Fact]

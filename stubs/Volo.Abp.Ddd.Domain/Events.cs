@@ -28,6 +28,36 @@ namespace Volo.Abp.Domain.Entities.Events.Distributed
         public Dictionary<string, string> Properties { get; set; } = new();
     }
 
+    public class EntityCreatedEto<TEntityEto>
+    {
+        public EntityCreatedEto(TEntityEto entity)
+        {
+            Entity = entity;
+        }
+
+        public TEntityEto Entity { get; set; }
+    }
+
+    public class EntityUpdatedEto<TEntityEto>
+    {
+        public EntityUpdatedEto(TEntityEto entity)
+        {
+            Entity = entity;
+        }
+
+        public TEntityEto Entity { get; set; }
+    }
+
+    public class EntityDeletedEto<TEntityEto>
+    {
+        public EntityDeletedEto(TEntityEto entity)
+        {
+            Entity = entity;
+        }
+
+        public TEntityEto Entity { get; set; }
+    }
+
     public class AutoEntityDistributedEventSelectorList : List<Type>
     {
         public void Add<TEntity>() where TEntity : IEntity => Add(typeof(TEntity));

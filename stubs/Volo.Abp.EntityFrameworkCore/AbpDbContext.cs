@@ -1,6 +1,7 @@
 // Stand-in for Volo.Abp.EntityFrameworkCore (not served by NuGet): a DbContext base on EF Core with
 // the soft-delete and tenant filters, audit times and soft delete on save, and the entity events and
-// entity history that follow each save.
+// entity history that follow each save; a mapped entity's Eto goes on the distributed bus wrapped in
+// EntityCreatedEto, EntityUpdatedEto or EntityDeletedEto.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -160,7 +161,13 @@ namespace Volo.Abp.EntityFrameworkCore
                         entityEto.KeysAsString = GetKeysAsString(entity);
                     }
 
-                    await distributedEventBus.PublishAsync(etoType, eto);
+                    var wrapperType = (changeType switch
+                    {
+                        EntityChangeType.Created => typeof(EntityCreatedEto<>),
+                        EntityChangeType.Deleted => typeof(EntityDeletedEto<>),
+                        _ => typeof(EntityUpdatedEto<>)
+                    }).MakeGenericType(etoType);
+                    await distributedEventBus.PublishAsync(wrapperType, Activator.CreateInstance(wrapperType, eto));
                 }
 
                 if (auditingOptions.EntityHistorySelectors.Any(s => s.Predicate(entityType)))
