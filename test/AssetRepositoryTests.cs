@@ -7,6 +7,7 @@ using Jalrinix.AssetManagement.AssetLinks;
 using Jalrinix.AssetManagement.Assets;
 using Jalrinix.AssetManagement.Tags;
 using Jalrinix.Utility.Linqs;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp;
 using Volo.Abp.Auditing;
@@ -264,7 +265,7 @@ namespace Jalrinix.AssetManagement
             asset.Name = "Pump 2";
             await Assets.UpdateAsync(asset);
             await Assets.DeleteAsync(asset);
-            await Assert.ThrowsAnyAsync<Exception>(() => WithScopeAsync(provider =>
+            await Assert.ThrowsAsync<DbUpdateException>(() => WithScopeAsync(provider =>
                 provider.GetRequiredService<IAssetRepository>().InsertAsync(NewAsset("E3", "Motor", id: other.Id))));
 
             var events = GetRequiredService<AssetEtoCollector>().Events;
