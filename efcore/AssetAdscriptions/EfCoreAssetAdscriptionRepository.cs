@@ -19,8 +19,8 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.AssetAdscriptions
         public override async Task<IQueryable<AssetAdscription>> WithDetailsAsync()
             => (await GetQueryableAsync()).Include(x => x.AssetExtraProperties);
 
-        public async Task<AssetAdscription> FindByNameAsync(string name, CancellationToken cancellationToken = default)
-            => await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.Name == name, cancellationToken);
+        public Task<AssetAdscription> FindByNameAsync(string name, CancellationToken cancellationToken = default)
+            => FirstOrDefaultAsync(x => x.Name == name, cancellationToken);
 
         public async Task<int> GetCountAsync(string filter = null, List<Guid> configIds = null)
             => await ApplyFilter(await GetQueryableAsync(), filter, configIds).CountAsync();

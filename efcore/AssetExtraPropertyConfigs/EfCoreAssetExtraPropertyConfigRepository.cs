@@ -15,11 +15,11 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.AssetExtraPropertyConfigs
         {
         }
 
-        public async Task<List<AssetExtraPropertyConfig>> GetListAllAsync(CancellationToken cancellationToken = default)
-            => await (await GetQueryableAsync()).ToListAsync(cancellationToken);
+        public Task<List<AssetExtraPropertyConfig>> GetListAllAsync(CancellationToken cancellationToken = default)
+            => GetListAsync(cancellationToken: cancellationToken);
 
-        public async Task<List<AssetExtraPropertyConfig>> GetEnabledListAsync(CancellationToken cancellationToken = default)
-            => await (await GetQueryableAsync()).Where(x => x.IsEnabled).ToListAsync(cancellationToken);
+        public Task<List<AssetExtraPropertyConfig>> GetEnabledListAsync(CancellationToken cancellationToken = default)
+            => GetListAsync(x => x.IsEnabled, cancellationToken: cancellationToken);
 
         /// <summary>
         /// Enabled configs that no adscription links to, shared by every adscription.

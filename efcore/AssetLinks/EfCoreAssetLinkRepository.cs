@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Jalrinix.AssetManagement.AssetLinks;
-using Microsoft.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 
 namespace Jalrinix.AssetManagement.EntityFrameworkCore.AssetLinks
@@ -12,7 +11,7 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.AssetLinks
         {
         }
 
-        public async Task<AssetLink> FindAsync(Guid sourceId, Guid assetId)
-            => await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.SourceId == sourceId && x.AssetId == assetId);
+        public Task<AssetLink> FindAsync(Guid sourceId, Guid assetId)
+            => FirstOrDefaultAsync(x => x.SourceId == sourceId && x.AssetId == assetId);
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Jalrinix.AssetManagement.AssetLinks;
-using Microsoft.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 
 namespace Jalrinix.AssetManagement.EntityFrameworkCore.AssetLinks
@@ -12,7 +11,7 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.AssetLinks
         {
         }
 
-        public async Task<AssetLinkSource> FindByNameAsync(string name)
-            => await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.Name == name);
+        public Task<AssetLinkSource> FindByNameAsync(string name)
+            => FirstOrDefaultAsync(x => x.Name == name);
     }
 }

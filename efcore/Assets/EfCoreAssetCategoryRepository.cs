@@ -17,14 +17,14 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.Assets
         public override async Task<IQueryable<AssetCategory>> WithDetailsAsync()
             => (await GetQueryableAsync()).Include(x => x.Adscription);
 
-        public async Task<AssetCategory> FindByCategpryCodeAsync(string code)
-            => await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.CategoryCode == code);
+        public Task<AssetCategory> FindByCategpryCodeAsync(string code)
+            => FirstOrDefaultAsync(x => x.CategoryCode == code);
 
-        public async Task<AssetCategory> FindByCodeAsync(string code)
-            => await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.Code == code);
+        public Task<AssetCategory> FindByCodeAsync(string code)
+            => FirstOrDefaultAsync(x => x.Code == code);
 
-        public async Task<List<AssetCategory>> GetListAllAsync()
-            => await (await GetQueryableAsync()).ToListAsync();
+        public Task<List<AssetCategory>> GetListAllAsync()
+            => GetListAsync();
 
         /// <summary>
         /// The current category and its parents, from the current one up to the root.

@@ -1,8 +1,6 @@
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 using Jalrinix.AssetManagement.Assets;
-using Microsoft.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 
 namespace Jalrinix.AssetManagement.EntityFrameworkCore.Assets
@@ -13,7 +11,7 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.Assets
         {
         }
 
-        public async Task<AssetExtraProperty> FindByAssetAsync(Guid assetId)
-            => await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.AssetId == assetId);
+        public Task<AssetExtraProperty> FindByAssetAsync(Guid assetId)
+            => FirstOrDefaultAsync(x => x.AssetId == assetId);
     }
 }

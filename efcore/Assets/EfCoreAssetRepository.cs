@@ -63,14 +63,14 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.Assets
             => await (await ApplyFilterAsync(await GetQueryableAsync(), filter, status, isLinked, assetLinkSourceIds, tags,
                 assetAdscriptionIds, extendProperties, dynamicConditions)).CountAsync(cancellationToken);
 
-        public async Task<List<Asset>> GetByIdsAsync(params Guid[] ids)
-            => await (await GetQueryableAsync()).Where(x => ids.Contains(x.Id)).ToListAsync();
+        public Task<List<Asset>> GetByIdsAsync(params Guid[] ids)
+            => GetListAsync(x => ids.Contains(x.Id));
 
         public async Task<List<AssetWithDetail>> GetByIdsWithDetailAsync(params Guid[] ids)
             => await WithExtraPropertiesAsync(await (await WithDetailsAsync()).Where(x => ids.Contains(x.Id)).ToListAsync());
 
-        public async Task<Asset> FindByCodeAsync(string code, CancellationToken cancellationToken = default)
-            => await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.Code == code, cancellationToken);
+        public Task<Asset> FindByCodeAsync(string code, CancellationToken cancellationToken = default)
+            => FirstOrDefaultAsync(x => x.Code == code, cancellationToken);
 
         public async Task<List<AssetCountByPositionModel>> GetCountByPositionAsync()
             => await (await GetQueryableAsync())

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Jalrinix.AssetManagement.Tags;
-using Microsoft.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 
 namespace Jalrinix.AssetManagement.EntityFrameworkCore.Tags
@@ -12,7 +11,7 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.Tags
         {
         }
 
-        public async Task<Tag> FindByNameAsync(string name)
-            => await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.Name == name);
+        public Task<Tag> FindByNameAsync(string name)
+            => FirstOrDefaultAsync(x => x.Name == name);
     }
 }
