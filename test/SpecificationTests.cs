@@ -14,9 +14,7 @@ namespace Jalrinix.AssetManagement
     /// <summary>J20: the specifications through IsSatisfiedBy.</summary>
     public class SpecificationTests
     {
-        private static Asset NewAsset(string name = "Pump", string code = "00000001")
-            => new(Guid.NewGuid(), null, code, null, null, name, null, AssetStatus.InUse, null, null, null, null,
-                null, null, null, null, null, null, null, null, null, null, false, false, null);
+        private static Asset NewAsset() => AssetRepositoryTests.NewAsset("00000001", "Pump");
 
         [Fact]
         public void Filter_searches_name_code_and_optional_fields()
