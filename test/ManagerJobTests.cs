@@ -116,12 +116,17 @@ namespace Jalrinix.AssetManagement
         public async Task J10_asset_codes_run_on_from_the_asset_count()
         {
             var assets = GetRequiredService<IAssetRepository>();
-            await assets.InsertAsync(new Asset(Guid.NewGuid()), true);
-            await assets.InsertAsync(new Asset(Guid.NewGuid()), true);
+            var first = await assets.InsertAsync(new Asset(Guid.NewGuid()).SetCode("00000001"), true);
+            await assets.InsertAsync(new Asset(Guid.NewGuid()).SetCode("00000002"), true);
             var generator = GetRequiredService<IAssetCodeGenerator>();
 
             Assert.Equal("00000003", await generator.CreateAsync(new Asset(Guid.NewGuid())));
             Assert.Equal(new[] { "00000003", "00000004", "00000005" }, await generator.CreateManyAsync(3));
+
+            // After a delete the count drops, but a code still in use is not given again.
+            await assets.DeleteAsync(first, true);
+            Assert.Equal("00000003", await generator.CreateAsync(new Asset(Guid.NewGuid())));
+            Assert.Equal(new[] { "00000003", "00000004" }, await generator.CreateManyAsync(2));
         }
 
         [Fact]

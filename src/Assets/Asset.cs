@@ -27,12 +27,11 @@ namespace Jalrinix.AssetManagement.Assets
         /// </summary>
         public static Dictionary<string,string> GetEntntyId(Guid id)
         {
-            // The id argument is not used; the map always pairs the key name "Id" with the fixed
-            // text "id".
+            // The map pairs the key name "Id" with the given id as text.
             return new Dictionary<string, string>
             {
                 {
-                    nameof(Id),"id"
+                    nameof(Id),id.ToString()
                 }
             };
         }

@@ -41,6 +41,7 @@ namespace Jalrinix.AssetManagement.Assets
                         {
                             AssetId = x.AssetId,
                             FieldName = x.FieldName,
+                            Action = x.Action,
                             Options = x.Options
                         };
                     }).ToList();

@@ -55,7 +55,10 @@ namespace Jalrinix.AssetManagement.Assets
                     "PhotoAlbum.Assets", fileToken)
                 .ConfigureAwait(false);
 
-            await _attachmentManager.DeleteAsync(attachment.Id).ConfigureAwait(false);
+            if (attachment != null)
+            {
+                await _attachmentManager.DeleteAsync(attachment.Id).ConfigureAwait(false);
+            }
         }
 
         public async Task RemoveAllImageAsync(Guid assetId)

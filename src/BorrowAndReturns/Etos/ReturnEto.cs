@@ -4,10 +4,9 @@ using Volo.Abp.EventBus;
 namespace Jalrinix.AssetManagement.BorrowAndReturns.Etos
 {
     /// <summary>
-    /// Uses the same event name "BorrowEto" as BorrowEto, so handlers subscribed by that name
-    /// receive both types.
+    /// Published under the event name "ReturnEto".
     /// </summary>
-    [EventName("BorrowEto")]
+    [EventName("ReturnEto")]
     public class ReturnEto
     {
         public Guid BorrowRecordId { get; set; }
