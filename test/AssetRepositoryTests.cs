@@ -108,7 +108,7 @@ namespace Jalrinix.AssetManagement
             List<NameValue> extra = null, List<DynamicCondition> conditions = null)
         {
             var list = await Assets.GetListWithDetailAsync(filter, status, isLinked, sources, tags, adscriptions, extra, conditions);
-            var ids = await Assets.GeIdsAsync(filter, status, isLinked, sources, tags, adscriptions, extra, conditions);
+            var ids = await Assets.GetIdsAsync(filter, status, isLinked, sources, tags, adscriptions, extra, conditions);
             Assert.Equal(list.Select(x => x.Asset.Id).OrderBy(x => x), ids.OrderBy(x => x));
             Assert.Equal(list.Count, await Assets.GetCountAsync(filter, status, isLinked, sources, tags, adscriptions, extra, conditions));
             return list.Select(x => x.Asset.Code).OrderBy(x => x).ToArray();
@@ -155,7 +155,7 @@ namespace Jalrinix.AssetManagement
             {
                 var names = (await Assets.GetListWithDetailAsync(skipCount: skip, maxResultCount: max, sorting1: sorting1, sorting2: sorting2))
                     .Select(x => x.Asset.Name).ToArray();
-                var ids = await Assets.GeIdsAsync(skipCount: skip, maxResultCount: max, sorting1: sorting1, sorting2: sorting2);
+                var ids = await Assets.GetIdsAsync(skipCount: skip, maxResultCount: max, sorting1: sorting1, sorting2: sorting2);
                 Assert.Equal(names, ids.Select(id => new[] { _pump, _valve, _motor }.Single(a => a.Id == id).Name));
                 return names;
             }

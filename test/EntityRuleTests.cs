@@ -33,7 +33,7 @@ namespace Jalrinix.AssetManagement
             Assert.Empty(asset.Tags);
             Assert.Empty(asset.AssetLinkedPositions);
             Assert.Empty(asset.AssetLinkSources);
-            Assert.Equal(asset.Id.ToString(), Assert.Single(Asset.GetEntntyId(asset.Id)).Value);
+            Assert.Equal(asset.Id.ToString(), Assert.Single(Asset.GetEntityId(asset.Id)).Value);
         }
 
         [Fact]

@@ -65,8 +65,8 @@ namespace Jalrinix.AssetManagement
             var child = await repository.InsertAsync(new AssetCategory(Guid.NewGuid(), "0001.0001", 2, root.Id, "Pumps", null) { CategoryCode = "0101" });
             var leaf = await repository.InsertAsync(new AssetCategory(Guid.NewGuid(), "0001.0001.0001", 3, child.Id, "Small pumps", null) { CategoryCode = "010101" });
 
-            Assert.Equal(child.Id, (await repository.FindByCategpryCodeAsync("0101")).Id);
-            Assert.Null(await repository.FindByCategpryCodeAsync("0001.0001"));
+            Assert.Equal(child.Id, (await repository.FindByCategoryCodeAsync("0101")).Id);
+            Assert.Null(await repository.FindByCategoryCodeAsync("0001.0001"));
             Assert.Equal(child.Id, (await repository.FindByCodeAsync("0001.0001")).Id);
             Assert.Null(await repository.FindByCodeAsync("0101"));
             Assert.Equal(3, (await repository.GetListAllAsync()).Count);

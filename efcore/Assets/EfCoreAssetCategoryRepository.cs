@@ -17,7 +17,7 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.Assets
         public override async Task<IQueryable<AssetCategory>> WithDetailsAsync()
             => (await GetQueryableAsync()).Include(x => x.Adscription);
 
-        public Task<AssetCategory> FindByCategpryCodeAsync(string code)
+        public Task<AssetCategory> FindByCategoryCodeAsync(string code)
             => FirstOrDefaultAsync(x => x.CategoryCode == code);
 
         public Task<AssetCategory> FindByCodeAsync(string code)

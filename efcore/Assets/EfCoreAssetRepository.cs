@@ -36,7 +36,7 @@ namespace Jalrinix.AssetManagement.EntityFrameworkCore.Assets
                 .Include(x => x.Category)
                 .AsSplitQuery();
 
-        public async Task<List<Guid>> GeIdsAsync(string filter = null, AssetStatus? status = null, bool? isLinked = null,
+        public async Task<List<Guid>> GetIdsAsync(string filter = null, AssetStatus? status = null, bool? isLinked = null,
             List<Guid> assetLinkSourceIds = null, List<string> tags = null, List<Guid> assetAdscriptionIds = null,
             List<NameValue> extendProperties = null, List<DynamicCondition> dynamicConditions = null, int skipCount = 0,
             int maxResultCount = int.MaxValue, string sorting1 = null, string sorting2 = null, CancellationToken cancellationToken = default)

@@ -25,7 +25,7 @@ namespace Jalrinix.AssetManagement.Assets
         /// <summary>
         /// 获取实体Id
         /// </summary>
-        public static Dictionary<string,string> GetEntntyId(Guid id)
+        public static Dictionary<string,string> GetEntityId(Guid id)
         {
             // The map pairs the key name "Id" with the given id as text.
             return new Dictionary<string, string>

@@ -98,7 +98,7 @@ namespace Jalrinix.AssetManagement.Assets
         {
             foreach (var category in topCategoies)
             {
-                var hasCategory = await _assetCategoryRepository.FindByCategpryCodeAsync(category.CategoryCode).ConfigureAwait(false);
+                var hasCategory = await _assetCategoryRepository.FindByCategoryCodeAsync(category.CategoryCode).ConfigureAwait(false);
                 // When the code already exists the whole subtree below it is skipped, including
                 // children that are still missing.
                 if (hasCategory == null)
@@ -139,7 +139,7 @@ namespace Jalrinix.AssetManagement.Assets
             {
                 // An existing code stops the branch, so rerunning seeding adds nothing beneath
                 // categories already present.
-                var category = await _assetCategoryRepository.FindByCategpryCodeAsync(item.CategoryCode).ConfigureAwait(false);
+                var category = await _assetCategoryRepository.FindByCategoryCodeAsync(item.CategoryCode).ConfigureAwait(false);
                 if (category == null)
                 {
                     var hostAdscription = hostAdscriptions.FirstOrDefault(x => x.Name == item.Adscription);

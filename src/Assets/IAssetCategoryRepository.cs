@@ -8,10 +8,10 @@ namespace Jalrinix.AssetManagement.Assets
     public interface IAssetCategoryRepository : IRepository<AssetCategory, Guid>
     {
         /// <summary>
-        /// FindByCategpryCodeAsync and FindByCodeAsync both take a code string and sit side by
+        /// FindByCategoryCodeAsync and FindByCodeAsync both take a code string and sit side by
         /// side; check which one a caller needs.
         /// </summary>
-        Task<AssetCategory> FindByCategpryCodeAsync(string code);
+        Task<AssetCategory> FindByCategoryCodeAsync(string code);
         Task<AssetCategory> FindByCodeAsync(string code);
         Task<List<AssetCategory>> GetListAllAsync();
         /// <summary>

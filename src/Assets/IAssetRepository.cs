@@ -14,7 +14,7 @@ namespace Jalrinix.AssetManagement.Assets
         /// Returns ids only, with the same filters as GetListWithDetailAsync. When skipCount is 0
         /// and maxResultCount is int.MaxValue, no paging takes place.
         /// </summary>
-        Task<List<Guid>> GeIdsAsync(string filter = null, AssetStatus? status = null, bool? isLinked = null, List<Guid> assetLinkSourceIds = null, List<string> tags = null, List<Guid> assetAdscriptionIds = null, List<NameValue> extendProperties = null, List<Jalrinix.Utility.Linqs.DynamicCondition> dynamicConditions = null, int skipCount = 0, int maxResultCount = int.MaxValue, string sorting1 = null, string sorting2 = null, CancellationToken cancellationToken = default);
+        Task<List<Guid>> GetIdsAsync(string filter = null, AssetStatus? status = null, bool? isLinked = null, List<Guid> assetLinkSourceIds = null, List<string> tags = null, List<Guid> assetAdscriptionIds = null, List<NameValue> extendProperties = null, List<Jalrinix.Utility.Linqs.DynamicCondition> dynamicConditions = null, int skipCount = 0, int maxResultCount = int.MaxValue, string sorting1 = null, string sorting2 = null, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Every filter is optional and null leaves it out. Sorting1 and sorting2 give a primary
