@@ -63,8 +63,8 @@ namespace Jalrinix.AssetManagement.Assets
                         var hostAdscriptions = await _assetAdscriptionRepository.GetListAsync().ConfigureAwait(false);
                         // Only entries with an empty parent code start the walk; an entry whose
                         // parent code matches no CategoryCode is never created.
-                        var topCategoyEntities = Options.AssetCategories.Where(x => x.ParentCategoryCode.IsNullOrEmpty()).ToList();
-                        await CreateHostAsync(hostAdscriptions, topCategoyEntities).ConfigureAwait(false);
+                        var topCategoryData = Options.AssetCategories.Where(x => x.ParentCategoryCode.IsNullOrEmpty()).ToList();
+                        await CreateHostAsync(hostAdscriptions, topCategoryData).ConfigureAwait(false);
                     }
 
                     return;
@@ -73,14 +73,14 @@ namespace Jalrinix.AssetManagement.Assets
                 // Read in the central context, so this list holds the central categories that
                 // serve as the source tree.
                 var categories = await _assetCategoryRepository.GetListAsync(includeDetails: true).ConfigureAwait(false);
-                var topCategoies = categories.Where(x => !x.ParentId.HasValue).ToList();
+                var topCategories = categories.Where(x => !x.ParentId.HasValue).ToList();
 
                 // Inserts and lookups from here on run as the client organisation, so the
                 // duplicate check sees that organisation's categories.
                 using (CurrentTenant.Change(tenantId))
                 {
                     var tenantAdscriptions = await _assetAdscriptionRepository.GetListAsync().ConfigureAwait(false);
-                    await CreateTenantAsync(tenantId.Value, tenantAdscriptions, categories, topCategoies).ConfigureAwait(false);
+                    await CreateTenantAsync(tenantId.Value, tenantAdscriptions, categories, topCategories).ConfigureAwait(false);
                     return;
                 }
             }
@@ -93,15 +93,15 @@ namespace Jalrinix.AssetManagement.Assets
             Guid tenantId,
             List<AssetAdscription> tenantAdscriptions,
             List<AssetCategory> categories,
-            List<AssetCategory> topCategoies,
+            List<AssetCategory> topCategories,
             Guid? parentId = null)
         {
-            foreach (var category in topCategoies)
+            foreach (var category in topCategories)
             {
-                var hasCategory = await _assetCategoryRepository.FindByCategoryCodeAsync(category.CategoryCode).ConfigureAwait(false);
+                var existingCategory = await _assetCategoryRepository.FindByCategoryCodeAsync(category.CategoryCode).ConfigureAwait(false);
                 // When the code already exists the whole subtree below it is skipped, including
                 // children that are still missing.
-                if (hasCategory == null)
+                if (existingCategory == null)
                 {
                     // Departments are matched by name; with no same-named department the copy
                     // keeps a null AdscriptionId.
@@ -121,8 +121,8 @@ namespace Jalrinix.AssetManagement.Assets
                         },
                         autoSave: true).ConfigureAwait(false);
 
-                    var subCategoryies = categories.Where(x => x.ParentId == category.Id).ToList();
-                    await CreateTenantAsync(tenantId, tenantAdscriptions, categories, subCategoryies, tenantCategory.Id).ConfigureAwait(false);
+                    var subCategories = categories.Where(x => x.ParentId == category.Id).ToList();
+                    await CreateTenantAsync(tenantId, tenantAdscriptions, categories, subCategories, tenantCategory.Id).ConfigureAwait(false);
                 }
             }
         }
@@ -132,10 +132,10 @@ namespace Jalrinix.AssetManagement.Assets
         /// </summary>
         private async Task CreateHostAsync(
             List<AssetAdscription> hostAdscriptions,
-            List<AssetCategoryData> categoies,
+            List<AssetCategoryData> categories,
             Guid? parentId = null)
         {
-            foreach (var item in categoies)
+            foreach (var item in categories)
             {
                 // An existing code stops the branch, so rerunning seeding adds nothing beneath
                 // categories already present.
@@ -158,8 +158,8 @@ namespace Jalrinix.AssetManagement.Assets
 
                     // Children come from the full options list, not the current level, so entries
                     // may appear in any order in configuration.
-                    var subCategoryies = Options.AssetCategories.Where(x => x.ParentCategoryCode == item.CategoryCode).ToList();
-                    await CreateHostAsync(hostAdscriptions, subCategoryies, hostCategory.Id).ConfigureAwait(false);
+                    var subCategories = Options.AssetCategories.Where(x => x.ParentCategoryCode == item.CategoryCode).ToList();
+                    await CreateHostAsync(hostAdscriptions, subCategories, hostCategory.Id).ConfigureAwait(false);
                 }
             }
         }

@@ -40,22 +40,22 @@ public class AssetAdscriptionDataSeeder : IAssetAdscriptionDataSeeder, ITransien
             foreach (var item in Options.Data)
             {
                 //seed
-                var key = await _assetAdscriptionRepository.FindAsync(x => x.Key == item.Key);
+                var adscription = await _assetAdscriptionRepository.FindAsync(x => x.Key == item.Key);
 
                 // A key missing from the store gets a new row; rows whose keys are no longer in
                 // the options are left in place.
-                if (key is null)
+                if (adscription is null)
                 {
-                    key = new AssetAdscription(GuidGenerator.Create(), item.Key, item.Name, item.Description, tenantId);
-                    await _assetAdscriptionRepository.InsertAsync(key, autoSave: true);
+                    adscription = new AssetAdscription(GuidGenerator.Create(), item.Key, item.Name, item.Description, tenantId);
+                    await _assetAdscriptionRepository.InsertAsync(adscription, autoSave: true);
                 }
                 else
                 {
                     // Options win over stored values, so edits made to a seeded category's name or
                     // description are overwritten on every seed.
-                    key.Name = item.Name;
-                    key.Description = item.Description;
-                    await _assetAdscriptionRepository.UpdateAsync(key, autoSave: true);
+                    adscription.Name = item.Name;
+                    adscription.Description = item.Description;
+                    await _assetAdscriptionRepository.UpdateAsync(adscription, autoSave: true);
                 }
 
 

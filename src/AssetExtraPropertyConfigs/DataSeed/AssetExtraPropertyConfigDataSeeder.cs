@@ -35,22 +35,22 @@ public class AssetExtraPropertyConfigDataSeeder : IAssetExtraPropertyConfigDataS
 
         // Checks rows of the given tenant only; a null tenant id checks the host rows.
         using var tenantScope = CurrentTenant.Change(tenantId);
-        var has = await _assetExtraPropertyConfigRepository.AnyAsync(x => x.TenantId == tenantId);
+        var hasConfigs = await _assetExtraPropertyConfigRepository.AnyAsync(x => x.TenantId == tenantId);
 
-        if (!has)
+        if (!hasConfigs)
         {
             var fields = typeof(AssetExtraProperty).GetProperties();
-            foreach (var productField in fields)
+            foreach (var property in fields)
             {
                 // Only string properties become configurable columns; properties of any other type
                 // are skipped.
-                if (productField.PropertyType == typeof(string))
+                if (property.PropertyType == typeof(string))
                 {
-                    var colName = productField.Name;
+                    var columnValue = property.Name;
                     // Saved at once so the rows returned can be used straight away in the same
                     // unit of work.
-                    var am = await _assetExtraPropertyConfigRepository.InsertAsync(new AssetExtraPropertyConfig(GuidGenerator.Create(), colName, null, false, tenantId), autoSave: true);
-                    result.Add(am);
+                    var config = await _assetExtraPropertyConfigRepository.InsertAsync(new AssetExtraPropertyConfig(GuidGenerator.Create(), columnValue, null, false, tenantId), autoSave: true);
+                    result.Add(config);
                 }
             }
 
