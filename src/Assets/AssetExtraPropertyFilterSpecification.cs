@@ -28,31 +28,31 @@ namespace Jalrinix.AssetManagement.Assets
                 return  o => true;
             }
 
-            Expression<Func<AssetExtraProperty, bool>> orExpression = null;
+            Expression<Func<AssetExtraProperty, bool>> andExpression = null;
             foreach (var prop in Properties)
             {
                 var type = typeof(AssetExtraProperty);
-                var paramter = Expression.Parameter(type,"m");
+                var parameter = Expression.Parameter(type,"m");
                 // A name that is not a property of AssetExtraProperty makes typeProp null and the
                 // next line throws.
                 var typeProp = type.GetProperty(prop.Name);
 
-                var propertyExpression = Expression.Property(paramter, typeProp.Name);
+                var propertyExpression = Expression.Property(parameter, typeProp.Name);
                 // The value is captured as a closure member and converted to the property's type,
                 // so a value whose type cannot convert throws at expression build time.
                 var valueExpression = Expression.Convert(((Expression<Func<object>>)(() => prop.Value)).Body, typeProp.PropertyType);
                 var body = Expression.Equal(propertyExpression, valueExpression);
-                Expression<Func<AssetExtraProperty, bool>> lambda = Expression.Lambda<Func<AssetExtraProperty, bool>>(body, new List<ParameterExpression> { paramter });
-                if (orExpression == null)
+                Expression<Func<AssetExtraProperty, bool>> lambda = Expression.Lambda<Func<AssetExtraProperty, bool>>(body, new List<ParameterExpression> { parameter });
+                if (andExpression == null)
                 {
-                    orExpression = lambda;
+                    andExpression = lambda;
                 }
                 else
                 {
-                    orExpression = orExpression.And(lambda);
+                    andExpression = andExpression.And(lambda);
                 }
             }
-            return orExpression;
+            return andExpression;
         }
     }
 }

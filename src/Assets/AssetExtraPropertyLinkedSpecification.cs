@@ -60,12 +60,12 @@ namespace Jalrinix.AssetManagement.Assets
         /// </summary>
         private Expression<Func<Asset, bool>> LinkFilter(Guid linkSourceId)
         {
-            Expression<Func<Asset, bool>> orExpression = o => o.AssetLinkSources.Any(x => x.AssetLinkSourceId == linkSourceId);
+            Expression<Func<Asset, bool>> expression = o => o.AssetLinkSources.Any(x => x.AssetLinkSourceId == linkSourceId);
             if (Linked != null)
             {
-                orExpression = PredicateBuilder.And(Linked.Value ? LinkedFilter(linkSourceId) : UnLinkedFilter(linkSourceId), orExpression);
+                expression = PredicateBuilder.And(Linked.Value ? LinkedFilter(linkSourceId) : UnLinkedFilter(linkSourceId), expression);
             }
-            return orExpression;
+            return expression;
         }
 
     }

@@ -38,8 +38,7 @@ namespace Jalrinix.AssetManagement.Assets
             foreach (var tag in Tags)
             {
                 Expression<Func<Asset, bool>> tagExpression = o => o.Tags.Select(x => x.Tag.Name).Contains(tag);
-                var or = expression != null ? expression.Or(tagExpression) : null;
-                expression = or ?? tagExpression;
+                expression = expression != null ? expression.Or(tagExpression) : tagExpression;
             }
             
             return expression;

@@ -28,13 +28,13 @@ namespace Jalrinix.AssetManagement.Assets
             // The next code is count plus one padded to 8 digits: with 41 assets it is "00000042";
             // a code still in use (the count drops after a delete) is skipped.
             // Two calls made before either asset is saved get the same code.
-            int query = await _assetRepository.GetCountAsync().ConfigureAwait(false);
-            string s = (query + 1).ToString().PadLeft(8, '0');
-            while (await _assetRepository.FindByCodeAsync(s).ConfigureAwait(false) != null)
+            int assetCount = await _assetRepository.GetCountAsync().ConfigureAwait(false);
+            string code = (assetCount + 1).ToString().PadLeft(8, '0');
+            while (await _assetRepository.FindByCodeAsync(code).ConfigureAwait(false) != null)
             {
-                s = (++query + 1).ToString().PadLeft(8, '0');
+                code = (++assetCount + 1).ToString().PadLeft(8, '0');
             }
-            return s;
+            return code;
         }
 
         /// <summary>
@@ -48,13 +48,13 @@ namespace Jalrinix.AssetManagement.Assets
             // Codes run on from count plus one: with count 3 and 5 assets the codes are "00000006"
             // to "00000010", skipping codes still in use. A count of zero or less yields an empty
             // list. Numbers over 8 digits are not cut.
-            var count1 = (await _assetRepository.GetCountAsync().ConfigureAwait(false)) + 1;
+            var firstNumber = (await _assetRepository.GetCountAsync().ConfigureAwait(false)) + 1;
             for (int i = 0; codes.Count < count; i++)
             {
-                var s = ((count1 + i).ToString()).PadLeft(8, '0');
-                if (await _assetRepository.FindByCodeAsync(s).ConfigureAwait(false) == null)
+                var code = ((firstNumber + i).ToString()).PadLeft(8, '0');
+                if (await _assetRepository.FindByCodeAsync(code).ConfigureAwait(false) == null)
                 {
-                    codes.Add(s);
+                    codes.Add(code);
                 }
             }
             

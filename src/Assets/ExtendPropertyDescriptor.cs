@@ -48,8 +48,7 @@ namespace Jalrinix.AssetManagement.Assets
         {
             // Null when the name is not found or its value is null, so callers cannot tell the two
             // apart.
-            var c = descriptors.FirstOrDefault(x => x.FieldName == fieldName);
-            return c?.Value;
+            return descriptors.FirstOrDefault(x => x.FieldName == fieldName)?.Value;
         }
         
         
