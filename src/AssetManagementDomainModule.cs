@@ -66,7 +66,7 @@ namespace Jalrinix.AssetManagement
                 // module are not change-tracked.
                 options.EntityHistorySelectors.Add(
                     new NamedTypeSelector(
-                        "AssetManagementEntityHistorySelector",
+                        AssetManagementDbProperties.EntityHistorySelectorName,
                         type =>
                             type == typeof(Asset)
                             || type == typeof(AssetExtraProperty)

@@ -82,7 +82,7 @@ namespace Jalrinix.AssetManagement.AssetLinks
                                 tenantId
                             );
 
-                        assetLinkSource = await _assetLinkSourceRepository.InsertAsync(assetLinkSource).ConfigureAwait(false);
+                        await _assetLinkSourceRepository.InsertAsync(assetLinkSource).ConfigureAwait(false);
 
                     }
                 }

@@ -26,7 +26,7 @@ namespace Jalrinix.AssetManagement.AssetLinks
         {
             // The source name is the cache key, so names are expected to be unique within a cache
             // scope.
-            var cacheItem = DistributedCache.GetOrAddAsync(
+            var cacheItem = await DistributedCache.GetOrAddAsync(
                 name,
                 async () =>
                 {
@@ -52,7 +52,7 @@ namespace Jalrinix.AssetManagement.AssetLinks
                 }).ConfigureAwait(false);
             // Returns a fresh entity rebuilt from the cache item, not a tracked one, and null when
             // not found.
-            return (await cacheItem)?.ToEntity();
+            return cacheItem?.ToEntity();
         }
     }
 }

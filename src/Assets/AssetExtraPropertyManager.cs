@@ -28,7 +28,7 @@ namespace Jalrinix.AssetManagement.Assets
         /// </summary>
         public async Task<AssetExtraProperty> CreateAsync(Guid assetId, List<ExtendPropertyDescriptor> properties,bool saveNow = true)
         {
-            var configurations = await _assetExtraPropertyConfigManager.GetEnabledExtendPropertyConfigurationsAsync().ConfigureAwait(false); ;
+            var configurations = await _assetExtraPropertyConfigManager.GetEnabledExtendPropertyConfigurationsAsync().ConfigureAwait(false);
             if (configurations.Any())
             {
                 var extraProperty = new AssetExtraProperty(GuidGenerator.Create(), assetId);
@@ -78,7 +78,7 @@ namespace Jalrinix.AssetManagement.Assets
         {
             var extraProperty = await _assetExtraPropertyRepository.FindByAssetAsync(assetId).ConfigureAwait(false);
             var update = true;
-            var configurations = await _assetExtraPropertyConfigManager.GetEnabledExtendPropertyConfigurationsAsync().ConfigureAwait(false); ;
+            var configurations = await _assetExtraPropertyConfigManager.GetEnabledExtendPropertyConfigurationsAsync().ConfigureAwait(false);
             if (configurations.Any())
             {
                 if (extraProperty == null)
@@ -133,7 +133,7 @@ namespace Jalrinix.AssetManagement.Assets
                 extraProperty = new AssetExtraProperty(GuidGenerator.Create(), assetId);
                 update = false;
             }
-            var configurations = await _assetExtraPropertyConfigManager.GetEnabledExtendPropertyConfigurationsAsync().ConfigureAwait(false); ;
+            var configurations = await _assetExtraPropertyConfigManager.GetEnabledExtendPropertyConfigurationsAsync().ConfigureAwait(false);
             if (configurations.Any())
             {
                 var typeProperties = typeof(AssetExtraProperty).GetProperties();

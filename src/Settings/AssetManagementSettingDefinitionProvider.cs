@@ -11,7 +11,7 @@ namespace Jalrinix.AssetManagement.Settings
             // returns null.
             context.Add(
                new SettingDefinition(
-                    "AssetManagement.CurrentExtendPropertyTemplateId",
+                    AssetManagementSettings.CurrentExtendPropertyTemplateId,
                     "扩展属性模板"
                 )
             );
