@@ -126,7 +126,7 @@ public class AssetExtraPropertyConfigManager : DomainService, IAssetExtraPropert
     {
         // Holds every category-to-config link under one key for one minute; changes to links
         // appear only after it expires.
-        var configurations = await AdscriptionExtraPropertyConfigurations.GetOrAddAsync(
+        var links = await AdscriptionExtraPropertyConfigurations.GetOrAddAsync(
             AssetExtraPropertyConfig.AssetExtraPropertyConfigCacheKey,
             async () => (await LazyServiceProvider.LazyGetRequiredService<IRepository<AdscriptionExtraProperty>>().GetListAsync()).ToList(),
             () => new DistributedCacheEntryOptions
@@ -134,7 +134,7 @@ public class AssetExtraPropertyConfigManager : DomainService, IAssetExtraPropert
                 AbsoluteExpirationRelativeToNow = TimeSpan.FromMinutes(1)
             }
         );
-        return configurations;
+        return links;
     }
 
 

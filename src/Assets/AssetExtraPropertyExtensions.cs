@@ -29,10 +29,10 @@ namespace Jalrinix.AssetManagement.Assets
         /// </summary>
         public static List<ExtendPropertyDescriptor> ToDic(this AssetExtraProperty ep, List<AssetExtraPropertyConfig> configurations)
         {
-            var dic = new List<ExtendPropertyDescriptor>();
+            var descriptors = new List<ExtendPropertyDescriptor>();
             if (ep == null)
             {
-                return dic;
+                return descriptors;
             }
             var typeProperties = typeof(AssetExtraProperty).GetProperties();
            
@@ -47,14 +47,14 @@ namespace Jalrinix.AssetManagement.Assets
                 var configuration = configurations.FirstOrDefault(x => x.ColumnValue == typeProperty.Name);
                 if (configuration != null)
                 {
-                    dic.Add(new ExtendPropertyDescriptor
+                    descriptors.Add(new ExtendPropertyDescriptor
                     {
                         FieldName = configuration?.ColumnName ?? typeProperty.Name,
                         Value = value
                     });
                 }
             }
-            return dic;
+            return descriptors;
 
         }
 
