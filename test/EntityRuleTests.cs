@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Jalrinix.AssetManagement
 {
-    /// <summary>J18: the rules the entity comments describe.</summary>
+    /// <summary>The rules the entity comments describe.</summary>
     public class EntityRuleTests
     {
         [Fact]

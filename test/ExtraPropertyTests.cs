@@ -91,7 +91,7 @@ namespace Jalrinix.AssetManagement
         protected static List<string> Names(IEnumerable<AssetExtraPropertyConfig> configs) => configs.Select(x => x.ColumnName).OrderBy(x => x).ToList();
     }
 
-    /// <summary>J4: extra property values through IAssetExtraPropertyManager, ToDic and SetObjectNull.</summary>
+    /// <summary>Extra property values through IAssetExtraPropertyManager, ToDic and SetObjectNull.</summary>
     public class AssetExtraPropertyManagerTests : ExtraPropertyTestBase
     {
         private readonly Guid _assetId = Guid.NewGuid();
@@ -182,7 +182,7 @@ namespace Jalrinix.AssetManagement
         }
     }
 
-    /// <summary>J5: the newer config manager, its cache and the change handler.</summary>
+    /// <summary>The newer config manager, its cache and the change handler.</summary>
     public class NewerAssetExtraPropertyConfigManagerTests : ExtraPropertyTestBase
     {
         [Fact]
@@ -260,7 +260,7 @@ namespace Jalrinix.AssetManagement
         }
     }
 
-    /// <summary>J6: the older config manager, by the config's AdscriptionId and by the links.</summary>
+    /// <summary>The older config manager, by the config's AdscriptionId and by the links.</summary>
     public class OlderAssetExtraPropertyConfigManagerTests : ExtraPropertyTestBase
     {
         [Fact]

@@ -14,11 +14,11 @@ using Xunit;
 
 namespace Jalrinix.AssetManagement
 {
-    /// <summary>J3, J7, J8, J9, J10, J12, J17: the managers and providers as a host calls them.</summary>
+    /// <summary>The managers and providers as a host calls them.</summary>
     public class ManagerJobTests : AssetManagementTestBase
     {
         [Fact]
-        public async Task J3_asset_images_upload_list_and_remove()
+        public async Task Asset_images_upload_list_and_remove()
         {
             var manager = GetRequiredService<IAssetManager>();
             var assetId = Guid.NewGuid();
@@ -47,7 +47,7 @@ namespace Jalrinix.AssetManagement
         }
 
         [Fact]
-        public async Task J7_change_options_per_field_and_asset_refresh_on_demand()
+        public async Task Change_options_per_field_and_asset_refresh_on_demand()
         {
             var repository = GetRequiredService<IAssetExtraPropertyChangeRepository>();
             var manager = GetRequiredService<IAssetExtraPropertyChangeManager>();
@@ -72,7 +72,7 @@ namespace Jalrinix.AssetManagement
         }
 
         [Fact]
-        public async Task J8_tags_are_created_under_the_current_tenant_and_counted()
+        public async Task Tags_are_created_under_the_current_tenant_and_counted()
         {
             var tenantId = Guid.NewGuid();
             var currentTenant = GetRequiredService<ICurrentTenant>();
@@ -101,7 +101,7 @@ namespace Jalrinix.AssetManagement
         }
 
         [Fact]
-        public async Task J9_link_source_by_name_keeps_enabled_state_and_icon()
+        public async Task Link_source_by_name_keeps_enabled_state_and_icon()
         {
             var source = new AssetLinkSource(Guid.NewGuid(), "erp", "erp-client", "http://erp") { Icon = "erp.png" };
             await GetRequiredService<IAssetLinkSourceRepository>().InsertAsync(source.SetIsEnabled(false), true);
@@ -113,7 +113,7 @@ namespace Jalrinix.AssetManagement
         }
 
         [Fact]
-        public async Task J10_asset_codes_run_on_from_the_asset_count()
+        public async Task Asset_codes_run_on_from_the_asset_count()
         {
             var assets = GetRequiredService<IAssetRepository>();
             var first = await assets.InsertAsync(new Asset(Guid.NewGuid()).SetCode("00000001"), true);
@@ -130,7 +130,7 @@ namespace Jalrinix.AssetManagement
         }
 
         [Fact]
-        public async Task J12_device_data_is_read_from_the_cache_by_device_and_by_asset()
+        public async Task Device_data_is_read_from_the_cache_by_device_and_by_asset()
         {
             var cache = GetRequiredService<IDistributedCache<DeviceData>>();
             var deviceId = Guid.NewGuid();
@@ -147,7 +147,7 @@ namespace Jalrinix.AssetManagement
         }
 
         [Fact]
-        public void J17_template_setting_is_defined_without_default()
+        public void Template_setting_is_defined_without_default()
         {
             var definition = GetRequiredService<ISettingDefinitionManager>().GetOrNull(AssetManagementSettings.CurrentExtendPropertyTemplateId);
             Assert.NotNull(definition);

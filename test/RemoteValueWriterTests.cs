@@ -9,11 +9,11 @@ using Xunit;
 
 namespace Jalrinix.AssetManagement
 {
-    /// <summary>J11: remote values written into the configured column of an asset's extra property.</summary>
+    /// <summary>Remote values written into the configured column of an asset's extra property.</summary>
     public class RemoteValueWriterTests : AssetManagementTestBase
     {
         [Fact]
-        public async Task J11_writes_the_configured_column_under_the_assets_tenant()
+        public async Task Writes_the_configured_column_under_the_assets_tenant()
         {
             var tenantId = Guid.NewGuid();
             var assetId = Guid.NewGuid();

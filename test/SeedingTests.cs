@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Jalrinix.AssetManagement
 {
-    /// <summary>J2: seeding through IDataSeeder and the contributor, and the older adscription seeder.</summary>
+    /// <summary>Seeding through IDataSeeder and the contributor, and the older adscription seeder.</summary>
     public class SeedingTests : AssetManagementTestBase
     {
         private static readonly Guid TenantId = Guid.NewGuid();
@@ -137,7 +137,7 @@ namespace Jalrinix.AssetManagement
         }
     }
 
-    /// <summary>J2 with host category seeding switched off: no host tree, hence nothing to copy.</summary>
+    /// <summary>Host category seeding switched off: no host tree, hence nothing to copy.</summary>
     public class SeedingWithoutCategoryInitTests : AssetManagementTestBase
     {
         protected override void ConfigureServices(IServiceCollection services)

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Jalrinix.AssetManagement
 {
-    /// <summary>J20: the specifications through IsSatisfiedBy.</summary>
+    /// <summary>The specifications through IsSatisfiedBy.</summary>
     public class SpecificationTests
     {
         private static Asset NewAsset() => AssetRepositoryTests.NewAsset("00000001", "Pump");

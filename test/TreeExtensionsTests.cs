@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Jalrinix.AssetManagement
 {
-    /// <summary>J19: the tree helpers on a small tree type.</summary>
+    /// <summary>The tree helpers on a small tree type.</summary>
     public class TreeExtensionsTests
     {
         private class Node : ITree<Node>, IHasSort
